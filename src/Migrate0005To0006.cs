@@ -1,9 +1,22 @@
-using CBernhardt.Data.SqlServer;
+using System;
+using GallaTor.Data.SqlServer;
+using Lordaren.Core.Data;
 
 namespace Lordaren.InterServices.Data.Migrations;
 
 internal partial class Migrate0005To0006 : BaseSqlServerDapperUpdater
 {
+    public Migrate0005To0006(IServiceProvider serviceProvider) : base(LordarenDatabases.InterServicesNew, serviceProvider)
+    {
+    }
+
+    protected override void FillSqlCommands()
+    {
+        Create_Procedure_FAC_COMPL_COTISATION_VOLAILLES();
+        Create_Procedure_FAC_COMPTE_ANALYTIQUE();
+        Create_Procedure_FAC_COMPTE_BUDGETAIRE();
+    }
+
     /// <summary>
     /// Queues the supplement procedures. They run when the updater executes its queue, not at this
     /// call.
