@@ -24,14 +24,14 @@ public abstract class BaseSqlServerDapperUpdater
         ToVersion = int.Parse(versions.Groups[2].Value);
     }
 
-    public Enum Database { get; }
+    internal Enum Database { get; }
 
-    public int FromVersion { get; }
+    internal int FromVersion { get; }
 
-    public int ToVersion { get; }
+    internal int ToVersion { get; }
 
     /// <summary>The lowest version of each neighbour database that this step needs.</summary>
-    public IReadOnlyDictionary<Enum, int> NeighborDbRequirements => neighborDbRequirements;
+    internal IReadOnlyDictionary<Enum, int> NeighborDbRequirements => neighborDbRequirements;
 
     protected DBStore DBStore => serviceProvider.GetRequiredService<DBStore>();
 

@@ -25,7 +25,7 @@ public class SqlServerDapperWorker
         logger = serviceProvider.GetService<ILogger<SqlServerDapperWorker>>() ?? NullLogger<SqlServerDapperWorker>.Instance;
     }
 
-    public async Task RunAsync(BaseSqlServerDapperUpdater updater, CancellationToken cancellationToken)
+    internal async Task RunAsync(BaseSqlServerDapperUpdater updater, CancellationToken cancellationToken)
     {
         var factory = serviceProvider.GetService<DbProviderFactory>() ?? SqlClientFactory.Instance;
         await using var connection = factory.CreateConnection()!;
