@@ -285,7 +285,7 @@ BEGIN
 
                SET @Nb = (SELECT COUNT(*)
                FROM dbo.FAC_TARIF_ARTICLE
-               WHERE ((CdCompteAnalytique=@CdCompteAnalytique) AND (DtDebValidite>=@DtDebValidite)))
+               WHERE ((CdCompteAnalytique=@CdCompteAnalytique) AND (DtDebValidite<@DtDebValidite)))
 
           END
      ELSE
@@ -293,7 +293,7 @@ BEGIN
 
                SET @Nb = (SELECT COUNT(*)
                FROM dbo.FAC_TARIF_ARTICLE
-               WHERE ((CdCompteAnalytique=@CdCompteAnalytique) AND (DtDebValidite>=@DtDebValidite)) OR ((CdCompteAnalytique=@CdCompteAnalytique) AND ((DtFinValidite IS NULL) OR (DtFinValidite<=@DtFinValidite))))
+               WHERE ((CdCompteAnalytique=@CdCompteAnalytique) AND (DtDebValidite<@DtDebValidite)) OR ((CdCompteAnalytique=@CdCompteAnalytique) AND ((DtFinValidite IS NULL) OR (DtFinValidite>@DtFinValidite))))
 
           END
 
@@ -469,7 +469,7 @@ BEGIN
 
                SET @Nb = (SELECT COUNT(*)
                FROM dbo.FAC_TARIF_ARTICLE
-               WHERE ((CdCompteBudgetaire=@CdCompteBudgetaire) AND (DtDebValidite>=@DtDebValidite)))
+               WHERE ((CdCompteBudgetaire=@CdCompteBudgetaire) AND (DtDebValidite<@DtDebValidite)))
 
           END
      ELSE
@@ -477,7 +477,7 @@ BEGIN
 
                SET @Nb = (SELECT COUNT(*)
                FROM dbo.FAC_TARIF_ARTICLE
-               WHERE ((CdCompteBudgetaire=@CdCompteBudgetaire) AND (DtDebValidite>=@DtDebValidite)) OR ((CdCompteBudgetaire=@CdCompteBudgetaire) AND ((DtFinValidite IS NULL) OR (DtFinValidite<=@DtFinValidite))))
+               WHERE ((CdCompteBudgetaire=@CdCompteBudgetaire) AND (DtDebValidite<@DtDebValidite)) OR ((CdCompteBudgetaire=@CdCompteBudgetaire) AND ((DtFinValidite IS NULL) OR (DtFinValidite>@DtFinValidite))))
 
           END
 

@@ -1,7 +1,9 @@
 using System.Data.Common;
 using GallaTor.Data;
 using Lordaren.Core.Data;
+using Microsoft.Data.Sqlite;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.SqlServer.TransactSql.ScriptDom;
 using SqlServerStandIn;
 using Xunit;
 
@@ -86,6 +88,62 @@ public sealed class InterServicesDataUpgraderTests : IDisposable
         Assert.Contains("at 25", refusal.Message);
         Assert.Equal(12, versions[LordarenDatabases.InterServicesNew]);
         Assert.False(File.Exists(ScriptPath));
+    }
+
+    /// <summary>
+    /// A price record fits an account's proposed validity period when it starts on or after its
+    /// start and, where the period ends, ends on or before its end. The procedure's two WHERE
+    /// clauses (open end, then bounded end) are run on SQLite over plain rows of the account.
+    /// </summary>
+    [Theory]
+    [InlineData("sp_getIncoherent_FAC_COMPTE_ANALYTIQUE", "CdCompteAnalytique")]
+    [InlineData("sp_getIncoherent_FAC_COMPTE_BUDGETAIRE", "CdCompteBudgetaire")]
+    public async Task Counts_as_incoherent_the_price_records_outside_the_proposed_period(string procedure, string account)
+    {
+        await new InterServicesDataUpgrader(Versions(0, 26), provider).UpgradeAsync();
+        var script = File.ReadAllText(ScriptPath);
+        var where = new WhereClauses(procedure);
+        new TSql170Parser(true).Parse(new StringReader(script), out _).Accept(where);
+
+        using var sqlite = new SqliteConnection("Data Source=:memory:");
+        sqlite.Open();
+        var create = sqlite.CreateCommand();
+        create.CommandText = $"CREATE TABLE FAC_TARIF_ARTICLE ({account}, DtDebValidite, DtFinValidite);" +
+            "INSERT INTO FAC_TARIF_ARTICLE VALUES (1, '2020-03-01', '2020-06-30'), (1, '2019-06-01', '2020-06-30')," +
+            " (1, '2020-03-01', NULL), (1, '2020-03-01', '2021-06-30'), (2, '2019-01-01', NULL)";
+        create.ExecuteNonQuery();
+        long Incoherent(WhereClause clause, string? end)
+        {
+            var count = sqlite.CreateCommand();
+            count.CommandText = "SELECT COUNT(*) FROM FAC_TARIF_ARTICLE WHERE " +
+                script.Substring(clause.SearchCondition.StartOffset, clause.SearchCondition.FragmentLength);
+            count.Parameters.AddWithValue("@" + account, 1);
+            count.Parameters.AddWithValue("@DtDebValidite", "2020-01-01");
+            count.Parameters.AddWithValue("@DtFinValidite", (object?)end ?? DBNull.Value);
+            return (long)count.ExecuteScalar()!;
+        }
+
+        Assert.Equal(2, where.Found.Count);
+        Assert.Equal(1, Incoherent(where.Found[0], null));
+        Assert.Equal(3, Incoherent(where.Found[1], "2020-12-31"));
+    }
+
+    private sealed class WhereClauses(string procedure) : TSqlFragmentVisitor
+    {
+        private bool inProcedure;
+
+        public List<WhereClause> Found { get; } = [];
+
+        public override void Visit(CreateProcedureStatement node) =>
+            inProcedure = node.ProcedureReference.Name.BaseIdentifier.Value == procedure;
+
+        public override void Visit(WhereClause node)
+        {
+            if (inProcedure)
+            {
+                Found.Add(node);
+            }
+        }
     }
 
     public void Dispose()
