@@ -51,7 +51,7 @@ namespace Lordaren.InterServices.Data.Migrations
         private void Create_Remotes()
         {
             // opérations d'import remote
-            var baseName = DBStore!.DatabaseName(LordarenDatabases.Elevage);
+            var baseName = DBStore.DatabaseName(LordarenDatabases.Elevage);
             EnqueueCreateSynonym("remote", baseName, "fac", "CVO_LISTE_VOLAILLE");
             EnqueueCreateSynonym("remote", baseName, "fac", "ADH_PREL_AUTO");
             EnqueueCreateSynonym("remote", baseName, "fac", "ARTICLE");
