@@ -7,7 +7,7 @@ using Lordaren.Core.Data;
 namespace Lordaren.InterServices.Data.Migrations
 {
     /// <summary>
-    /// Migration du schéma InterServices de la anv 0003 à 0004
+    /// Migration du schéma InterServices de la version 0003 à 0004
     /// </summary>
     internal class Migrate0003To0004 : BaseSqlServerDapperUpdater
     {
